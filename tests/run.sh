@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Tests against the running site on the sample data (make test starts it); signed in to hospital H01.
 U=http://127.0.0.1:8080/Modules/Basic/rpt/Basic_rpt_01.aspx
+LOG=$(dirname "$0")/../src/App_Data/ErrorLog.txt
 pass=0 fail=0
 for i in $(seq 90); do curl -sf -o /dev/null -m 60 "$U" && break; sleep 1; done
 get() { curl -s -m 60 "$U?$1"; }
@@ -30,6 +31,16 @@ check "loadJSon: more than column names falls back to the defaults" \
 check "loadJSon: no filter at all" "$(get 'action=loadJSon&size=5&index=0')" '^\{l10n_Common.noDataFound\}$'
 check "countJSon" "$(get 'action=countJSon&qrySGY_SURGERYNAME=Cardiology')" '^3$'
 check "countJSon: no filter at all" "$(get 'action=countJSon')" '^0$'
+
+check "doPreExport" "$(get 'action=doPreExport&qrySGY_SURGERYNAME=Cardiology')" '^\{"kind":"MSG_4","value":"S01","msg":"@l10n_Common.exportSuccess@"\}$'
+xls=$(curl -s -m 60 -D - "$U?action=doExport&qrySGY_SURGERYID=S01")
+check "doExport: the workbook" "$xls" \
+  'filename=Patient_[0-9]{13}\.xls.*<Worksheet ss:Name="Basic">.*North Hospital.*Chen Mei.*Female.*T001.*Dr\. Lee.*Cardiology.*Wang Fang.*</Worksheet>'\
+'.*<Worksheet ss:Name="Nursing_Encounter">.*Trans ID.*Nurse Name.*Care Level.*T002</Data></Cell><Cell><Data ss:Type="String">Betty</Data></Cell><Cell><Data ss:Type="String">High care.*</Workbook>$' 'T004|T005|<html'
+check "doPreExport: no matching surgery" "$(get 'action=doPreExport&qrySGY_SURGERY=S09')" '"kind":"MSG_2","msg":"@l10n_Common.exportFailed@.*@l10n_Common.noDataFound@"'
+before=$(wc -l < "$LOG" 2>/dev/null || echo 0)
+check "doExport: never pre-exported" "$(get 'action=doExport&qrySGY_SURGERYID=S02')" '^Object reference' 'Workbook|<html'
+check "doExport: the error is logged" "$(tail -n +$((before + 1)) "$LOG")" 'doExport'
 
 echo "$pass passed, $fail failed"
 [ "$fail" -eq 0 ]
