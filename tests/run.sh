@@ -34,9 +34,9 @@ check "countJSon: no filter at all" "$(get 'action=countJSon')" '^0$'
 
 check "doPreExport" "$(get 'action=doPreExport&qrySGY_SURGERYNAME=Cardiology')" '^\{"kind":"MSG_4","value":"S01","msg":"@l10n_Common.exportSuccess@"\}$'
 xls=$(curl -s -m 60 -D - "$U?action=doExport&qrySGY_SURGERYID=S01")
-check "doExport: the workbook" "$xls" \
+check "doExport: the workbook, this hospital's admissions only" "$xls" \
   'filename=Patient_[0-9]{13}\.xls.*<Worksheet ss:Name="Basic">.*North Hospital.*Chen Mei.*Female.*T001.*Dr\. Lee.*Cardiology.*Wang Fang.*</Worksheet>'\
-'.*<Worksheet ss:Name="Nursing_Encounter">.*Trans ID.*Nurse Name.*Care Level.*T002</Data></Cell><Cell><Data ss:Type="String">Betty</Data></Cell><Cell><Data ss:Type="String">High care.*</Workbook>$' 'T004|T005|<html'
+'.*<Worksheet ss:Name="Nursing_Encounter">.*Trans ID.*Nurse Name.*Care Level.*T002</Data></Cell><Cell><Data ss:Type="String">Betty</Data></Cell><Cell><Data ss:Type="String">High care.*</Workbook>$' 'T004|T005|T007|South Hospital|<html'
 check "doPreExport: no matching surgery" "$(get 'action=doPreExport&qrySGY_SURGERY=S09')" '"kind":"MSG_2","msg":"@l10n_Common.exportFailed@.*@l10n_Common.noDataFound@"'
 before=$(wc -l < "$LOG" 2>/dev/null || echo 0)
 check "doExport: never pre-exported" "$(get 'action=doExport&qrySGY_SURGERYID=S02')" '^Object reference' 'Workbook|<html'

@@ -256,7 +256,7 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
             {
                 throw new Exception("@l10n_Common.noDataFound@");
             }
-            if (Cache[sMsg + "_preexcel"] == null)
+            if (Cache[m_HOSPITAL_ID + "_" + sMsg + "_preexcel"] == null)
             {
                 DataSet ds = new DataSet();
                 List<List<string>> eachSurgeryList = GetEachSurgerySql(m_HOSPITAL_ID, sMsg);
@@ -274,8 +274,8 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                     }
                 }
 
-                Cache.Insert(sMsg + "_preexcel", ds, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(30));
-                Cache.Insert(sMsg + "_filename", "Patient", null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(30));
+                Cache.Insert(m_HOSPITAL_ID + "_" + sMsg + "_preexcel", ds, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(30));
+                Cache.Insert(m_HOSPITAL_ID + "_" + sMsg + "_filename", "Patient", null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(30));
             }
 
             sMsg = ProjSettings.GenMsgObj(ProjSettings.MsgKinds.MSG_4, sMsg, "@l10n_Common.exportSuccess@");
@@ -293,8 +293,8 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
     {
         try
         {
-            DataSet ds = (DataSet)Cache[m_SGY_SURGERYID + "_preexcel"];
-            string sFileName = Cache[m_SGY_SURGERYID + "_filename"].ToString();
+            DataSet ds = (DataSet)Cache[m_HOSPITAL_ID + "_" + m_SGY_SURGERYID + "_preexcel"];
+            string sFileName = Cache[m_HOSPITAL_ID + "_" + m_SGY_SURGERYID + "_filename"].ToString();
             if (ds.Tables.Count > 0)
             {
                 ExportExcel(sFileName + "_" + Date.GetCurrentRocDateTime(), ds);
@@ -384,13 +384,14 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
             , (select WD_NAME from BSC_WORD where WD_TYPE='PG' and WD_CODE=GENDER) as [Gender]
             , R.Trans_ID as [Trans ID]
             , (select Doctor_Name from Doctor D where D.Doctor_ID=R.Doctor_ID) as [Doctor]
-            , (select SGY_SURGERYNAME from BSC_SURGERY where SGY_SURGERYID=R.SM_SURGERYID) as [Surgery]
+            , (select SGY_SURGERYNAME from BSC_SURGERY where SGY_HOSPITALID=R.Hospital_ID and SGY_SURGERYID=R.SM_SURGERYID) as [Surgery]
             , R.Date_of_Admission as [Date of Admission]
             , R.Date_of_Discharge as [Date of Discharge]
             {0}
             from Seek_Medical_Advice_Record R left join Patient P on ({2}='' or R.Hospital_ID={2}) and P.HOSPITAL_ID=R.Hospital_ID and P.PATIENT_ID=R.Patient_ID
             {1}
-            where R.Patient_ID>''
+            where ({2}='' or R.Hospital_ID={2})
+            and R.Patient_ID>''
             and ({3}='' or R.SM_SURGERYID={3})
             order by R.Patient_ID"
             , sColumnNameList.Count > 0 ? "\r\n," + string.Join("\r\n, ", sColumnNameList.ToArray()) : ""
@@ -426,11 +427,12 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                     , (select WD_NAME from BSC_WORD where WD_TYPE='PG' and WD_CODE=GENDER) as [Gender]
                     , R.Trans_ID as [Trans ID]
                     , (select Doctor_Name from Doctor D where D.Doctor_ID=R.Doctor_ID) as [Doctor]
-                    , (select SGY_SURGERYNAME from BSC_SURGERY where SGY_SURGERYID=R.SM_SURGERYID) as [Surgery]
+                    , (select SGY_SURGERYNAME from BSC_SURGERY where SGY_HOSPITALID=R.Hospital_ID and SGY_SURGERYID=R.SM_SURGERYID) as [Surgery]
                     , R.Date_of_Admission as [Date of Admission]
                     , R.Date_of_Discharge as [Date of Discharge]
                     from Seek_Medical_Advice_Record R left join Patient P on ({0}='' or R.Hospital_ID={0}) and P.HOSPITAL_ID=R.Hospital_ID and P.PATIENT_ID=R.Patient_ID
-                    where R.Patient_ID>''
+                    where ({0}='' or R.Hospital_ID={0})
+                    and R.Patient_ID>''
                     and ({1}='' or R.SM_SURGERYID={1})
                     order by R.Patient_ID;"
             , "'" + (strHospitalID ?? "").Replace("'", "''") + "'"
