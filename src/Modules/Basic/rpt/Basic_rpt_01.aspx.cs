@@ -34,9 +34,6 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
 
     private Basic m_Basic = new Basic();
 
-    protected System.Web.Profile.DefaultProfile Profile { get { return (System.Web.Profile.DefaultProfile)Context.Profile; } }
-    protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
-
 
     private void GetRequestValue()
     {
