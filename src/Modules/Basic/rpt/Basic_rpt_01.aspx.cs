@@ -23,7 +23,6 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
     private string m_SGY_SURGERY;
     private string m_SGY_SURGERYID;
     private string m_SGY_SURGERYNAME;
-    private string m_Value;
 
     //Grid's ORDER
     private string m_KeyORDER;
@@ -60,8 +59,6 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
         m_Action = GetQueryString("action", "");
         m_Size = GetQueryString("size", "");
         m_Index = GetQueryString("index", "");
-
-        m_Value = GetQueryString("value", "");
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -312,7 +309,6 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
 
     public string GetSurgeryID()
     {
-        string result;
         DB oDB = DB.CreateDB(ProjSettings.GetSqlClientConnSettings());
 
         StringBuilder sbQuery = new StringBuilder();
@@ -330,21 +326,16 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
         oParam.Add(new DBParam("@SGY_SURGERYID", m_SGY_SURGERYID));
         oParam.Add(new DBParam("@SGY_SURGERYNAME", m_SGY_SURGERYNAME));
 
-        result = oDB.QueryFld<string>(sbQuery.ToString(), oParam.ToArray(), "");
-
-        return result;
+        return oDB.QueryFld<string>(sbQuery.ToString(), oParam.ToArray(), "");
     }
 
     private string GetSurgerySql(string strHospitalID, string strSurgeryID)
     {
         string result = "";
-        DB oDB = DB.CreateDB(ProjSettings.GetSqlClientConnSettings());
         DataTable dt = new DataTable();
         try
         {
             dt = m_Basic.GetSurgeryColumns(strSurgeryID);
-
-            StringBuilder sbJoinTable;
 
             //join的表格 ex: Nursing_Encounter
             string sJoinTable = "";
@@ -363,17 +354,16 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                 sTableName = item["CP_TABLENAME"].ToString().Substring("SGY_".Length);
                 if (System.Convert.ToBoolean(item["CP_COLUMNISREF"]))
                 {
-                    sColumnNameList.Add("(select WD_NAME from BSC_WORD where WD_TYPE='" + item["CP_COLUMNREFCODE"] + "' and WD_CODE=" + item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + ") as [" + (sTableName + "." + item["CP_COLUMNNAME"]).ToString().Replace("_", " ") + "]");
+                    sColumnNameList.Add("(select WD_NAME from BSC_WORD where WD_TYPE='" + item["CP_COLUMNREFCODE"] + "' and WD_CODE=" + item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + ") as [" + (sTableName + "." + item["CP_COLUMNNAME"]).Replace("_", " ") + "]");
                 }
                 else
                 {
-                    sColumnNameList.Add(item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + " as [" + (sTableName + "." + item["CP_COLUMNNAME"]).ToString().Replace("_", " ") + "]");
+                    sColumnNameList.Add(item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + " as [" + (sTableName + "." + item["CP_COLUMNNAME"]).Replace("_", " ") + "]");
                 }
             }
 
             //這樣子折行的方式我的花括號會開在下一行的開始位置 如果這種情況都是這樣處理
-            sbJoinTable = new StringBuilder();
-            sbJoinTable.Append(string.Format(@"
+            result = string.Format(@"
             select
             (select HPT_HOSPITALNAME from BSC_HOSPITAL where HPT_HOSPITALID=R.Hospital_ID) as [Hospital]
             , P.PATIENT_ID as [Patient ID]
@@ -392,12 +382,10 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
             and ({3}='' or R.SM_SURGERYID={3})
             order by R.Patient_ID"
             , sColumnNameList.Count > 0 ? "\r\n," + string.Join("\r\n, ", sColumnNameList.ToArray()) : ""
-            , sJoinTable == "" ? "" : sJoinTable
+            , sJoinTable
             , "'" + (strHospitalID ?? "").Replace("'", "''") + "'"
             , "'" + (strSurgeryID ?? "").Replace("'", "''") + "'"
-            ));
-
-            result = sbJoinTable.ToString();
+            );
         }
         catch (Exception ex)
         {
@@ -409,7 +397,6 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
     private List<List<string>> GetEachSurgerySql(string strHospitalID, string strSurgeryID)
     {
         List<List<string>> result = new List<List<string>>();
-        DB oDB = DB.CreateDB(ProjSettings.GetSqlClientConnSettings());
         DataTable dt = new DataTable();
         try
         {
@@ -449,7 +436,7 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                 EnumerableRowCollection<DataRow> query2 = from tableTemp in dt.AsEnumerable()
                                                           where tableTemp["CP_TABLENAME"].Equals(strTableName)
                                                           select tableTemp;
-                DataTable dtSplitByName = query2.CopyToDataTable<DataRow>();
+                DataTable dtSplitByName = query2.CopyToDataTable();
                 sColumnNameList = new List<string>();
                 foreach (DataRow item in dtSplitByName.Rows)
                 {
@@ -457,11 +444,11 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                     sTableName = item["CP_TABLENAME"].ToString().Substring("SGY_".Length);
                     if (System.Convert.ToBoolean(item["CP_COLUMNISREF"]))
                     {
-                        sColumnNameList.Add("(select WD_NAME from BSC_WORD where WD_TYPE='" + item["CP_COLUMNREFCODE"] + "' and WD_CODE=" + item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + ") as [" + (item["CP_COLUMNNAME"]).ToString().Replace("_", " ") + "]");
+                        sColumnNameList.Add("(select WD_NAME from BSC_WORD where WD_TYPE='" + item["CP_COLUMNREFCODE"] + "' and WD_CODE=" + item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + ") as [" + item["CP_COLUMNNAME"].ToString().Replace("_", " ") + "]");
                     }
                     else
                     {
-                        sColumnNameList.Add(item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + " as [" + (item["CP_COLUMNNAME"]).ToString().Replace("_", " ") + "]");
+                        sColumnNameList.Add(item["CP_TABLENAME"] + "." + item["CP_COLUMNNAME"] + " as [" + item["CP_COLUMNNAME"].ToString().Replace("_", " ") + "]");
                     }
                 }
                 result.Add(new List<string>() {
