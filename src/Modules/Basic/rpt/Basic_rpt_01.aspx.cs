@@ -116,7 +116,7 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
     {
         string sJSon = "";
         DB oDB = DB.CreateDB(ProjSettings.GetOdbcConnSettings());
-        DataTable dsJSon;
+        DataTable dtJSon;
         switch (sAction)
         {
             case "loadJSon":
@@ -142,10 +142,10 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
                 oParam.Add(new DBParam("@ROWNUM", int.Parse(sSize) * int.Parse(sIndex) + 1));
                 oParam.Add(new DBParam("@ROWNUM", int.Parse(sSize) * int.Parse(sIndex) + 1 + int.Parse(sSize)));
 
-                dsJSon = new DataTable();
-                if (oDB.Query(ref dsJSon, sbQuery.ToString(), oParam.ToArray()))
+                dtJSon = new DataTable();
+                if (oDB.Query(ref dtJSon, sbQuery.ToString(), oParam.ToArray()))
                 {
-                    sJSon = BaseClass.Convert.ConvDtToJSon(dsJSon);
+                    sJSon = BaseClass.Convert.ConvDtToJSon(dtJSon);
                 }
                 else
                 {
@@ -428,15 +428,15 @@ public class Modules_Basic_rpt_Basic_rpt_01 : ProjBasePage, System.Web.SessionSt
             string sTableName = "";
 
             //先group by table name然後處理
-            var query = dt.AsEnumerable().GroupBy(tableTemp => tableTemp["CP_TABLENAME"]).Select(g => new { table = g.Key });
-            foreach (var table in query)
+            var tableNames = dt.AsEnumerable().GroupBy(tableTemp => tableTemp["CP_TABLENAME"]).Select(g => new { table = g.Key });
+            foreach (var table in tableNames)
             {
                 string strTableName = table.table.ToString();
 
-                EnumerableRowCollection<DataRow> query2 = from tableTemp in dt.AsEnumerable()
-                                                          where tableTemp["CP_TABLENAME"].Equals(strTableName)
-                                                          select tableTemp;
-                DataTable dtSplitByName = query2.CopyToDataTable();
+                EnumerableRowCollection<DataRow> tableRows = from tableTemp in dt.AsEnumerable()
+                                                             where tableTemp["CP_TABLENAME"].Equals(strTableName)
+                                                             select tableTemp;
+                DataTable dtSplitByName = tableRows.CopyToDataTable();
                 sColumnNameList = new List<string>();
                 foreach (DataRow item in dtSplitByName.Rows)
                 {
